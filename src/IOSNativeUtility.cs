@@ -1,8 +1,18 @@
 using UnityEngine;
+using System.Runtime.InteropServices;
 
 
 
 public class IOSNativeUtility  {
+	
+	[DllImport ("__Internal")]
+	private static extern void _IOSredirectToAppStoreRatingPage(string appleId);
+	
+	[DllImport ("__Internal")]
+	private static extern void _IOSshowPreloader();
+	
+	[DllImport ("__Internal")]
+	private static extern void _IOShidePreloader();
 	
 	
 	/// <summary>
@@ -13,13 +23,22 @@ public class IOSNativeUtility  {
 	}
 	
 	public static void RedirectToAppStoreRatingPage(string appleId) {
+		if(Application.platform == RuntimePlatform.IPhonePlayer) {
+			_IOSredirectToAppStoreRatingPage(appleId);
+		}
 	}
 	
 	
 	public static void ShowPreloader() {
+		if(Application.platform == RuntimePlatform.IPhonePlayer) {
+			_IOSshowPreloader();
+		}
 	}
 	
 	public static void HidePreloader() {
+		if(Application.platform == RuntimePlatform.IPhonePlayer) {
+			_IOShidePreloader();
+		}
 	}
 	
 	

@@ -646,12 +646,15 @@ public class _GameManager : MonoBehaviour {
 	}
 	
 	public void ShowText(string Show, float ShowTime){
+		NotifText.Add(Show, Color.white, ShowTime);
 	}
 	
 	public void ShowTextSuccess(string Show, float ShowTime){
+		NotifText.Add(Show, Color.green, ShowTime);
 	}
 	
 	public void ShowTextError(string Show, float ShowTime){
+		NotifText.Add(Show, Color.red, ShowTime);
 	}
 	
 	public void TellPlayerToUndo(){
@@ -974,7 +977,7 @@ public class _GameManager : MonoBehaviour {
 		GooglePlayResult result = e.data as GooglePlayResult;
 		if (result.isSuccess) {
 			foreach(string ach in Singleton<GooglePlayManager>.instance.achievements.Keys) {
-				GPAchievement achievement =  Singleton<GooglePlayManager>.instance.GetAchievementd(ach);
+				GPAchievement achievement =  Singleton<GooglePlayManager>.instance.GetAchievement(ach);
 				Debug.Log(achievement.id);
 				Debug.Log(achievement.name);
 				Debug.Log(achievement.description);

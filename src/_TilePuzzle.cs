@@ -152,13 +152,14 @@ public class _TilePuzzle : MonoBehaviour {
 
             p.UndoList.Add(this);
 
-            // Only cube and sphere are handled here; any other starting shape falls to GoSphere.
             if(p.Shape != Shape){
                 if(Shape == 0){
                     p.GoCube();
                 }
-                else{
+                else if(Shape == 1){
                     p.GoSphere();}
+                else if(Shape == 2){
+                    p.GoTriangle();}
             }
             p.Shape = Shape;
             p.CurrentColor = myColor;

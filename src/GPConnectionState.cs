@@ -1,0 +1,5 @@
+public enum GPConnectionState {
+	STATE_DISCONNECTED,
+	STATE_CONNECTING,
+	STATE_CONNECTED
+}
