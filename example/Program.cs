@@ -83,25 +83,25 @@ public static class Program {
 			GameObject piece = GameObject.Find("_Player(Clone)");
 			GameObject at = piece != null ? piece.GetComponent<_Player>().CurrentTile : null;
 			var tiles = GameObject.FindGameObjectsWithTag("Tile").ToDictionary(go => Cell(go.transform), go => go);
-			Console.WriteLine("board: colour R B G Y W, shape S(cube) C(sphere) T(triangle), * visited, @ piece; row 0 at the bottom");
+			Console.WriteLine("board: colour R B G Y W, shape S(cube) C(sphere) T(triangle), * visited, + highlighted, @ piece; row 0 at the bottom");
 			for (int y = gm.height - 1; y >= 0; y--) {
 				string row = y + " ";
 				for (int x = 0; x < gm.width; x++) {
 					GameObject go;
 					if (!tiles.TryGetValue(new Vector2Int(x, y), out go)) { row += " .  "; continue; }
 					_TilePuzzle tile = go.GetComponent<_TilePuzzle>();
-					row += " " + Colours[tile.myColor] + Shapes[tile.Shape] + (tile.Visited ? "*" : " ") + (go == at ? "@" : " ");
+					row += " " + Colours[tile.myColor] + Shapes[tile.Shape] + (tile.Visited ? "*" : tile.PossibleTileHelper.activeSelf ? "+" : " ") + (go == at ? "@" : " ");
 				}
 				Console.WriteLine(row);
 			}
 			Console.WriteLine("moves " + ApplicationModel.TotalMovesTA + ", tiles visited " + gm.TilesVisited + " of " + gm.TilesTotal + ", Diff " + ApplicationModel.Diff);
 		}
 		var active = new SortedSet<string>();
-		foreach (GameObject go in Host.SceneObjects.Where(o => o.activeInHierarchy)) {
+		foreach (GameObject go in Host.SceneObjects.Where(o => o.activeInHierarchy && o.transform.parent == null && !o.name.EndsWith("(Clone)"))) {
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>()) {
 				foreach (var field in script.GetType().GetFields().Where(f => f.FieldType == typeof(GameObject))) {
 					GameObject target = field.GetValue(script) as GameObject;
-					if (target != null && target.activeInHierarchy && Host.SceneObjects.Contains(target)) active.Add(target.name);
+					if (target != null && target.activeInHierarchy && target.transform.parent == null && Host.SceneObjects.Contains(target)) active.Add(target.name);
 				}
 			}
 		}
