@@ -50,7 +50,7 @@ public abstract class StartTest {
 		Countly.Sent.Clear();
 		Services.Asked.Clear();
 		GameCenterManager.achievements.Clear();
-		string file = System.IO.Path.GetTempFileName();
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tile-puzzle-test-prefs.txt");
 		File.WriteAllText(file, prefs.Replace(' ', '\n'));
 		return Capture(() => Program.Setup(new[] { "--prefs", file, "--seed", "7" }.Concat(options).ToArray()));
 	}
