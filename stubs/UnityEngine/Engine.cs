@@ -43,8 +43,7 @@ namespace UnityEngine {
 			MethodInfo m = Method(target.GetType(), name);
 			if (m == null) return;
 			try {
-				object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[] { null });
-				if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine, null);
+				m.Invoke(target, m.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[] { null });
 			} catch (TargetInvocationException e) {
 				Console.WriteLine(e.InnerException);
 			}
