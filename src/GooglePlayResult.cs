@@ -23,12 +23,6 @@ public class GooglePlayResult {
 		}
 	}
 
-	public int response {
-		get {
-			return _response;
-		}
-	}
-
 	public string message {
 		get {
 			return _message;

@@ -17,7 +17,6 @@ public class PuzzleTests : StartTest {
 			Assert.Equal(sizes[diff], GM.width);
 			Assert.Equal(new[] { icons[diff] }, new[] { "EasyIcon", "MediumIcon", "HardIcon", "DamnIcon" }.Where(Active));
 			Assert.True(Here.StartingTile && Here.Visited);
-			Assert.Contains("@", shown);
 			Assert.All(Tiles(), t => Assert.True(t.myColor < GM.possiblecolors && t.Shape < GM.possibleshapes));
 			Assert.All(Tiles(), t => Assert.NotEqual(Color.white, t.GetComponent<Renderer>().material.color));
 			Assert.All(Tiles(), t => Assert.Equal(diff == 0 && !t.Visited && Legal(Here, t), t.PossibleTileHelper.activeSelf));

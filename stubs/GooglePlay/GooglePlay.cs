@@ -25,7 +25,6 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection> {
 	public void connect() {
 		Services.Ask("GooglePlayConnection.connect()");
 		_state = GPConnectionState.STATE_CONNECTED;
-		dispatch("player_connected");
 	}
 }
 

@@ -183,10 +183,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
 		}
-
-		public Component GetComponent(string type) {
-			return gameObject.GetComponent(type);
-		}
 	}
 
 	public class MonoBehaviour : Component {
