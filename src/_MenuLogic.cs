@@ -46,7 +46,8 @@ public class _MenuLogic : MonoBehaviour {
 		int CompletedTutorial = PlayerPrefs.GetInt("CompletedTutorial");
 		int SeenItAll = PlayerPrefs.GetInt("Iveseenitall");
 
-		if (SeenItAll == 0) {
+		// KEEP IT PENDING WHILE GAME CENTER IS NOT INITIALISED
+		if (SeenItAll == 0 && (ApplicationModel.isGameCenterInit || Application.platform != RuntimePlatform.IPhonePlayer)) {
 			int TAdone = PlayerPrefs.GetInt("PlayedTimeAttack");
 			int Easydone = PlayerPrefs.GetInt("BeatEasy");
 			int Mediumdone = PlayerPrefs.GetInt("BeatMedium");
@@ -263,7 +264,8 @@ public class _MenuLogic : MonoBehaviour {
 		// CHECK FOR HIGHEST SCORE AND SUBMIT IT AS A SCORE
 		int HighestScore = PlayerPrefs.GetInt("HighestScore");
 		int SentHighest = PlayerPrefs.GetInt("SentHighestScore");
-		if (SentHighest == 1) {
+		// KEEP IT PENDING WHILE GAME CENTER IS NOT INITIALISED
+		if (SentHighest == 1 && (ApplicationModel.isGameCenterInit || Application.platform != RuntimePlatform.IPhonePlayer)) {
 			// SUBMIT TO LEADERBOARDS
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
 				if (ApplicationModel.isGameCenterInit){
@@ -344,6 +346,17 @@ public class _MenuLogic : MonoBehaviour {
 		ApplicationModel.Diff = 6;
 		ApplicationModel.LevelsBeatInARow = 0;
 		Application.LoadLevel(Application.loadedLevel);
+	}
+
+	void OnDestroy() {
+		GoogleMobileAd.removeEventListener ("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+		GoogleMobileAd.removeEventListener ("on_interstitial_ad_opened", OnInterstisialsOpen);
+		GameCenterManager.dispatcher.removeEventListener("game_center_achievements_loaded", OnAchievementsLoaded);
+		GameCenterManager.dispatcher.removeEventListener("game_center_achievement_progress", OnAchievementProgress);
+		GameCenterManager.dispatcher.removeEventListener("game_center_achievements_reset",  OnAchievementsReset );
+		GameCenterManager.dispatcher.removeEventListener("game_center_leader_board_score_loaded", OnLeaderBoarScoreLoaded);
+		GameCenterManager.dispatcher.removeEventListener("game_center_player_authenticated",    OnAuth);
+		GameCenterManager.dispatcher.removeEventListener("game_center_player_authentification_failed",    OnAuthFailed);
 	}
 
 	private void OnInterstisialsLoaded() {

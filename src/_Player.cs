@@ -406,8 +406,9 @@ public class _Player : MonoBehaviour {
             GM.NotTriangle.SetActive(true);
         }
 
-        // Started by name so that JumpToPlace and CantMoveDiagonal can stop it; a typed
-        // StartCoroutine could not be stopped by string.
+        // Started by name so that JumpToPlace, CantMoveDiagonal and the next refusal can stop it;
+        // a typed StartCoroutine could not be stopped by string.
+        StopCoroutine("turnOffTalk");
         StartCoroutine("turnOffTalk");
 
     }

@@ -129,8 +129,8 @@ public class _TilePuzzle : MonoBehaviour {
     }
 
     /// <summary>
-    /// With Undo, the visited count drops by one (the starting tile is excluded, since it is
-    /// re-counted below). Without Undo, the tile is added to TilesTotal again.
+    /// With Undo, the visited count drops by one (the starting tile is excluded, since it stays
+    /// counted). Without Undo, the tile is added to TilesTotal again and the starting tile re-counted.
     /// </summary>
     public void Restart(bool Undo){
         Visited = false;
@@ -169,7 +169,7 @@ public class _TilePuzzle : MonoBehaviour {
 
             TurnOffTile();
 
-            GM.TilesVisited++;
+            if(Undo==false){GM.TilesVisited++;}
         }
         ColorTile();
 

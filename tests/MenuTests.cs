@@ -5,6 +5,7 @@ using Xunit;
 /// <summary>Jobs G10 to G15: tutorial, time attack, highscores and the main menu, from the start.</summary>
 public class MenuTests : StartTest {
 	const string Played = "CompletedTutorial=1";
+	const string SeenAll = " PlayedTimeAttack=1 BeatEasy=1 BeatMedium=1 BeatHard=1 BeatDamn=1";
 
 	[Fact]
 	public void FirstStartPlaysTheTutorialThrough() {
@@ -96,16 +97,20 @@ public class MenuTests : StartTest {
 
 	[Fact]
 	public void MainMenuStartSetsUpSoundAdsAndAchievements() {
-		Start(Played + " useSFX=1 useMusic=0 PlayedTimeAttack=1 BeatEasy=1 BeatMedium=1 BeatHard=1 BeatDamn=1 SentIsPrime=1", "--platform", "Android");
+		Start(Played + " useSFX=1 useMusic=0 SentIsPrime=1" + SeenAll, "--platform", "Android");
 		Assert.Equal(new[] { 0f, 0.2f }, new[] { SoundManager.sfxVolume, SoundManager.musicVolume });
 		Assert.Contains("GoogleMobileAd.Init(YOUR_ANDROID_BANNERS_AD_UNIT_ID, YOUR_IOS_BANNERS_AD_UNIT_ID)", Services.Asked);
 		Assert.Equal(new[] { "SEENALL", "PRIME" }, Services.Asked.Where(a => a.Contains("report")).Select(a => a.Split('(', '_')[2]));
 		Assert.Equal(1, Pref("Iveseenitall"));
 		Assert.Equal("English", GameObject.Find("TranslatedLabel").GetComponent<UILabel>().text);
 
-		Start(Played, "--platform", "IPhonePlayer");
+		Start(Played + SeenAll, "--platform", "IPhonePlayer");
 		Assert.Equal(7, GameCenterManager.achievements.Count);
 		Assert.Contains("GameCenterManager.init()", Services.Asked);
+		Assert.Equal(0, Pref("Iveseenitall"));
+		Do("load MainMenu");
+		Assert.Contains("GameCenterManager.submitAchievement(100, YOUR_SEENALL_ACHIEVEMENT_ID)", Services.Asked);
+		Assert.Equal(1, Pref("Iveseenitall"));
 		ApplicationModel.isGameCenterInit = false;
 		Do("send GameCenterManager OnAuthenticated");
 		Assert.True(ApplicationModel.isGameCenterInit);
@@ -152,12 +157,13 @@ public class MenuTests : StartTest {
 			Services.Asked.Skip(3));
 		Assert.Equal(0, Pref("SentHighestScore"));
 
-		Start(Played + " DoIWantGameCenter=1", "--platform", "IPhonePlayer");
-		Do("press Menu ShowAchievs");
-		Assert.Equal(0, Pref("DoIWantGameCenter"));
-		Assert.Equal("GameCenterManager.init()", Services.Asked.Last());
-		ApplicationModel.isGameCenterInit = true;
+		Start(Played + " DoIWantGameCenter=1 SentHighestScore=1 HighestScore=9", "--platform", "IPhonePlayer");
 		Do("press Menu ShowAchievs", "press Menu ShowLeaderboards");
-		Assert.Equal(new[] { "GameCenterManager.showAchievements()", "GameCenterManager.showLeaderBoard(YOUR_LEADERBOARD_ID)" }, Services.Asked.Skip(Services.Asked.Count - 2));
+		Assert.Equal(new[] { 0, 1 }, new[] { Pref("DoIWantGameCenter"), Pref("SentHighestScore") });
+		Assert.Equal("GameCenterManager.init()", Services.Asked.Last());
+		Do("send GameCenterManager OnAuthenticated", "press Menu ShowAchievs", "press Menu ShowLeaderboards");
+		Assert.Equal(new[] { "GameCenterManager.showAchievements()", "GameCenterManager.reportScore(9, YOUR_LEADERBOARD_ID)",
+			"GameCenterManager.showLeaderBoard(YOUR_LEADERBOARD_ID)" }, Services.Asked.Skip(Services.Asked.Count - 3));
+		Assert.Equal(0, Pref("SentHighestScore"));
 	}
 }

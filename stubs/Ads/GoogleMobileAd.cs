@@ -21,6 +21,10 @@ public static class GoogleMobileAd {
 		dispatcher.addEventListener(eventName, handler);
 	}
 
+	public static void removeEventListener(string eventName, EventHandlerFunction handler) {
+		dispatcher.removeEventListener(eventName, handler);
+	}
+
 	public static void StartInterstitialAd() {
 		Services.Ask("GoogleMobileAd.StartInterstitialAd()");
 		dispatcher.dispatch("on_interstitial_ad_loaded");
