@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs G10 to G15: tutorial, time attack, highscores and the main menu, from the start.</summary>
+/// <summary>Tutorial, time attack, highscores and the main menu, from the start.</summary>
 public class MenuTests : StartTest {
 	const string Played = "CompletedTutorial=1";
 	const string SeenAll = " PlayedTimeAttack=1 BeatEasy=1 BeatMedium=1 BeatHard=1 BeatDamn=1";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs P1 to P9: the iOS plug-in, through its example scenes and native callbacks.</summary>
+/// <summary>The iOS plug-in, through its example scenes and native callbacks.</summary>
 public class PluginTests : StartTest {
 	const string Board = "YOUR_LEADERBOARD_ID";
 

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs G1 to G9, G16 and G17: the puzzle levels, played from the start.</summary>
+/// <summary>The puzzle levels, played from the start.</summary>
 public class PuzzleTests : StartTest {
 	const string Played = "CompletedTutorial=1";
 
