@@ -230,7 +230,7 @@ public class IOSGooglePlayManager : Singleton<IOSGooglePlayManager> {
 			// so on. A short final record throws IndexOutOfRangeException, so the list must end
 			// with the "endofline" marker.
 			for(int i = 1; i < storeData.Length; i+=7) {
-				if(storeData[i] == "endofline")  {
+				if(storeData[i] == IOSNative.END_OF_LINE)  {
 					break;
 				}
 				
@@ -287,7 +287,7 @@ public class IOSGooglePlayManager : Singleton<IOSGooglePlayManager> {
 			// Each leaderboard takes 26 fields: id, name, then 6 blocks of 4. A record at i=1 uses
 			// fields 1..26, and the next one starts at 27.
 			for(int i = 1; i < storeData.Length; i+= 26) {
-				if(storeData[i] == "endofline")  {
+				if(storeData[i] == IOSNative.END_OF_LINE)  {
 					break;
 				}
 				

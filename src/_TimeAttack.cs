@@ -220,7 +220,7 @@ public class _TimeAttack : MonoBehaviour
 			CountlyEvent myEvent = new CountlyEvent();
 			myEvent.Key = "TimeAttackScored";
 			myEvent.Count = 1;
-			myEvent.Sum = (double)ApplicationModel.LevelsPassed;
+			myEvent.Sum = ApplicationModel.LevelsPassed;
 			GM.myCountly.PostEvent(myEvent);
 		}
 		
